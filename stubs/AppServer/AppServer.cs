@@ -106,20 +106,23 @@ namespace AppServer
             Receive("AsignaEmpresa", new object[] { pDataIN });
         }
 
+        /// <summary>Hands the payload back with its count and a text that names the operation.</summary>
+        int Answer(string operation, object[] pDataIN, out object[] pDataOUT, out string pStError)
+        {
+            Receive(operation, new object[] { pDataIN });
+            pDataOUT = pDataIN;
+            pStError = operation + ": " + pDataIN.Length + " items received";
+            return pDataIN.Length;
+        }
+
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Receive("EjecutarSQL", new object[] { pDataIN });
-            pDataOUT = pDataIN;
-            pStError = "EjecutarSQL: " + pDataIN.Length + " items received";
-            return pDataIN.Length;
+            return Answer("EjecutarSQL", pDataIN, out pDataOUT, out pStError);
         }
 
         public int EnviarCorreo(object[] pDataIn, out object[] pDataOut, out string pStError)
         {
-            Receive("EnviarCorreo", new object[] { pDataIn });
-            pDataOut = pDataIn;
-            pStError = "EnviarCorreo: " + pDataIn.Length + " items received";
-            return pDataIn.Length;
+            return Answer("EnviarCorreo", pDataIn, out pDataOut, out pStError);
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
