@@ -46,8 +46,10 @@ namespace KEd3ccomBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the old one. Every later call, and every
+            // Aborts the old channel before replacing it. Every later call, and every
             // reconnect, goes through this field.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<IKEd3ccomWCF>(valueA, valueB).Channel;
         }
 
@@ -75,29 +77,17 @@ namespace KEd3ccomBD
 
             catch (CommunicationException ex)
             {
-                // A dropped connection gets one reconnect and one retry. An exception from the
-                // retry or from InicializaServer is not caught here and reaches the caller as is.
+                // A dropped connection gets one reconnect but no retry, because the server may
+                // already have applied the batch. An exception from InicializaServer is not
+                // caught here and reaches the caller as is.
                 InicializaServer();
-                Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (Result == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                    return Result;
+                throw new COMException(ex.GetType().FullName + Message);
             }//fin CommunicationException
             catch (TimeoutException ex)
             {
-                // Unlike most members, a timeout here also reconnects and retries, so one batch of
-                // updates can be sent twice if the first attempt was applied on the server.
+                // A timeout also reconnects without sending the batch again.
                 InicializaServer();
-                Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (Result == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                    return Result;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -566,28 +556,15 @@ namespace KEd3ccomBD
             }
             catch (CommunicationException ex)
             {
-                // Re-runs the statement once on a new session. A statement that had already
-                // reached the server may run twice.
+                // Opens a new session but does not run the statement again, because it may
+                // already have run on the server.
                 InicializaServer();
-                // The cast is repeated because the first copy is scoped to the try block.
-                object[] object1 = (object[])pDataIN;
-                object[] object2;
-                int integre1 = com.EjecutarSQL(object1, out object2, out pStError);
-
-                pDataOUT = object2;
-
-                return integre1;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                object[] object1 = (object[])pDataIN;
-                object[] object2;
-                int integre1 = com.EjecutarSQL(object1, out object2, out pStError);
-
-                pDataOUT = object2;
-
-                return integre1;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {

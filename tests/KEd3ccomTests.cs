@@ -15,8 +15,24 @@ public class KEd3ccomTests : IDisposable
     readonly int port;
     ServiceHost host;
     readonly KEd3ccom server = new KEd3ccom();
-    readonly StringWriter printed = new StringWriter();
+    readonly ServerLog printed = new ServerLog();
     readonly TextWriter console = Console.Out;
+
+    // Keeps what the stand-in prints, and drops the session's connection once right after the
+    // server has received the call whose line starts with DropAfter.
+    class ServerLog : StringWriter
+    {
+        public string DropAfter;
+        public override void WriteLine(string value)
+        {
+            base.WriteLine(value);
+            if (DropAfter != null && value.StartsWith(DropAfter))
+            {
+                DropAfter = null;
+                OperationContext.Current.Channel.Abort();
+            }
+        }
+    }
 
     public KEd3ccomTests()
     {
@@ -153,16 +169,23 @@ public class KEd3ccomTests : IDisposable
     public void ReconnectsAndLogsInAgainAfterADrop()
     {
         Login();
-        DropConnection();
+        printed.DropAfter = "EjecutarSQL";
         object answer;
         string error;
+        Assert.Throws<COMException>(() => server.EjecutarSQL(new object[] { "insert 1" }, out answer, out error));
         Assert.Equal(1, server.EjecutarSQL(new object[] { "select 1" }, out answer, out error));
         Assert.Equal(new object[] { "select 1" }, answer);
+        Assert.Single(printed.ToString().Split('\n'), line => line.StartsWith("EjecutarSQL([\"insert 1\"])"));
+
+        printed.DropAfter = "AS_ApplyUpdates";
+        int errors;
+        object owner = null;
+        Assert.Throws<COMException>(() => server.AS_ApplyUpdates("dspEmpleados", "delta", 0, out errors, ref owner));
+        Assert.Single(printed.ToString().Split('\n'), line => line.StartsWith("AS_ApplyUpdates"));
 
         DropConnection();
         int records;
         object parameters = "id";
-        object owner = null;
         Assert.Equal(new object[] { "", new object[] { "id" } },
             server.AS_GetRecords("dspEmpleados", -1, out records, 0, null, ref parameters, ref owner));
     }
