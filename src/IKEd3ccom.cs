@@ -14,7 +14,7 @@ namespace KEd3ccomBD
         /// <summary>
         /// Must be called first, because every other member uses the channel it creates.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         /// <summary>
         /// The payload must be an object array.
         /// </summary>

@@ -17,8 +17,8 @@ namespace KEd3ccomBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
 
 
         
@@ -34,7 +34,7 @@ namespace KEd3ccomBD
             // because a faulted WCF channel cannot be reused and the service contract requires a
             // session. This relies on Set_Appserver and ProgramLogin having both run once, since
             // the stored values are empty until then.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // Replays the last login payload on the new session. A result of 1 is treated as
             // failure and raised with the server's text. The communication and timeout paths of
             // ProgramLogin return 0, so a login that cannot reach the server does not throw here,
@@ -42,15 +42,15 @@ namespace KEd3ccomBD
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Aborts the old channel before replacing it. Every later call, and every
             // reconnect, goes through this field.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new KactusDiscovery.ServiceWrapper<IKEd3ccomWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<IKEd3ccomWCF>(host, port).Channel;
         }
 
         #region IAppServer Members
