@@ -324,13 +324,12 @@ namespace KEd3ccomBD
                 g_data_in = p_data_in;
                 // The payload must be an object[]. Any other type becomes a COMException from the
                 // general catch.
-                object[] object1 = (object[])p_data_in;
-                object[] object2;
-                int integre1 = com.ProgramLogin(object1, out object2, out p_txtError);
-                p_data_out = object2;
+                object[] dataOut;
+                int result = com.ProgramLogin((object[])p_data_in, out dataOut, out p_txtError);
+                p_data_out = dataOut;
 
 
-                return integre1;
+                return result;
 
             }
             catch (FaultException ex)
@@ -362,25 +361,25 @@ namespace KEd3ccomBD
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] object1;
+            object[] dataIn;
 
             // DBNull becomes a one-element array holding an empty string. Any non-array value
             // fails the cast before the try block and surfaces as InvalidCastException, not
             // COMException.
             if (pDataIN is DBNull)
             {
-                object1 = new Object[] { "" };
+                dataIn = new Object[] { "" };
             }
             else
             {
-                object1 = (object[])pDataIN;
+                dataIn = (object[])pDataIN;
             }
             try
             {
-                object[] object2;
-                int integre1 = com.Generic(object1, out object2);
-                pDataOUT = object2;
-                return integre1;
+                object[] dataOut;
+                int result = com.Generic(dataIn, out dataOut);
+                pDataOUT = dataOut;
+                return result;
             }
             catch (FaultException ex)
             {
@@ -406,9 +405,7 @@ namespace KEd3ccomBD
         {
             try
             {
-                DateTime dataQueryResult = com.BuscarFechaServidor();
-
-                return dataQueryResult;
+                return com.BuscarFechaServidor();
             }
             catch (FaultException ex)
             {
@@ -458,10 +455,9 @@ namespace KEd3ccomBD
         {
             try
             {
-                object[] object1 = (object[])pArrPrograma;
-                object[] object2;
-                com.BuscarPathProgramaArreglo(object1, pStParams, pStTipUsua, pStCodUsua, out object2);
-                pDataOUT = object2;
+                object[] dataOut;
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out dataOut);
+                pDataOUT = dataOut;
             }
             catch (FaultException ex)
             {
@@ -486,10 +482,7 @@ namespace KEd3ccomBD
         {
             try
             {
-                object[] object1 = (object[])pDataIN;
-                int integre1 = com.GenerarRMT(object1);
-
-                return integre1;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -514,9 +507,7 @@ namespace KEd3ccomBD
         {
             try
             {
-                object[] object1 = (object[])pDataIN;
-
-                com.AsignaEmpresa(object1);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -542,13 +533,12 @@ namespace KEd3ccomBD
         {
             try
             {
-                object[] object1 = (object[])pDataIN;
-                object[] object2;
-                int integre1 = com.EjecutarSQL(object1, out object2, out pStError);
+                object[] dataOut;
+                int result = com.EjecutarSQL((object[])pDataIN, out dataOut, out pStError);
 
-                pDataOUT = object2;
+                pDataOUT = dataOut;
 
-                return integre1;
+                return result;
             }
             catch (FaultException ex)
             {
@@ -578,14 +568,12 @@ namespace KEd3ccomBD
         {
             try
             {
-                object[] object1 = (object[])pDataIn;
+                object[] dataOut;
+                int result = com.EnviarCorreo((object[])pDataIn, out dataOut, out pStError);
 
-                object[] object2;
-                int integre1 = com.EnviarCorreo(object1, out object2, out pStError);
+                pDataOut = dataOut;
 
-                pDataOut = object2;
-
-                return integre1;
+                return result;
             }
             catch (FaultException ex)
             {
