@@ -8,7 +8,7 @@ namespace KEd3ccomBD
     /// dual-interface layout that clients compiled against it rely on.
     /// </summary>
     [Guid("903D39D6-1BC0-459D-9722-2DF04710BFB2")]
-    [System.Runtime.InteropServices.ComVisible(true)]
+    [ComVisible(true)]
     public interface IKEd3ccom 
     {
         /// <summary>

@@ -50,7 +50,7 @@ namespace KEd3ccomBD
             // reconnect, goes through this field.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new KactusDiscovery.ServiceWrapper<IKEd3ccomWCF>(host, port).Channel;
+            com = new ServiceWrapper<IKEd3ccomWCF>(host, port).Channel;
         }
 
         #region IAppServer Members
@@ -114,9 +114,9 @@ namespace KEd3ccomBD
 
             // A COM variant array arrives as object[] and passes through unchanged. Any single
             // value is wrapped, so the service always receives an array.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
-                Parameters = ((object[])Params);
+                Parameters = (object[])Params;
             }
             else
             {
@@ -607,7 +607,7 @@ namespace KEd3ccomBD
         {
             // The cast also throws InvalidCastException if the channel object does not implement
             // IClientChannel, and the null check does not guard against that.
-            if (((IClientChannel)com) != null)
+            if (com != null)
             {
                     if (((IClientChannel)com).State == CommunicationState.Faulted)
                     {
@@ -615,7 +615,7 @@ namespace KEd3ccomBD
                     }
                     else
                     {
-                        ((ICommunicationObject)((IClientChannel)com)).Close();
+                        ((IClientChannel)com).Close();
                     }//fin if
             }//fin if
         }//fin de Dispose
