@@ -312,7 +312,7 @@ namespace KEd3ccomBD
 
         #endregion
 
-        #region IKEd3ccomWCF Members
+        #region IKEd3ccom Members
 
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
@@ -592,7 +592,7 @@ namespace KEd3ccomBD
                 throw new COMException(e.GetType().FullName + "  " + e.Message);
             }
 
-        }//fin de IKEd3ccomWCF.EnviarCorreo
+        }//fin de EnviarCorreo
 
 
         #endregion
